@@ -1,0 +1,36 @@
+using UnityEngine;
+
+namespace MiniGame.Xiaoxiao
+{
+    /// <summary>
+    /// Turns a resting body kinematic once physics reports it asleep, so it stops being simulated.
+    /// </summary>
+    public class CheckRigidbody : MonoBehaviour
+    {
+        private Rigidbody rigidbody;
+
+        void Awake()
+        {
+            rigidbody = GetComponent<Rigidbody>();
+        }
+
+        private void Start()
+        {
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+        }
+
+        private void FixedUpdate()
+        {
+            // There is no path back to non-kinematic, so the body no longer reacts to later
+            // collisions.
+            if (rigidbody.IsSleeping())
+            {
+                rigidbody.isKinematic = true;
+            }
+        }
+    }
+}
