@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics (UnityEngine), plain: a collider is the box of its
 // object's position and localScale; a body with gravity falls straight down and rests on the top
-// of the nearest enabled collider under it, and falls again when that support goes.
+// of the nearest enabled collider under it that is not falling, and falls again when that goes.
 using System;
 using System.Linq;
 
@@ -98,7 +98,8 @@ namespace UnityEngine
                 {
                     var o = c.transform;
                     float top = o.position.y + o.localScale.y / 2;
-                    if (o != t && top <= bottom + Epsilon && top > support && Overlap(t, o, 0) && Overlap(t, o, 2))
+                    var falling = o.GetComponent<Rigidbody>() is Rigidbody other && other.speed < 0;
+                    if (o != t && !falling && top <= bottom + Epsilon && top > support && Overlap(t, o, 0) && Overlap(t, o, 2))
                     {
                         support = top;
                     }
