@@ -69,8 +69,9 @@ public class DiedieTests : Session
         Start("diedie");
         Drop(0);
         Lose();
-        var said = Run("tap Continue");
+        var said = Run("tap Continue", "wait 1");
         Assert.Contains("ad SDK: playing rewarded video local-video", said);
+        Assert.Contains("ad SDK: loading rewarded video local-video", said.Substring(said.IndexOf("PlayClosed")));
         Assert.Equal("10", Text("Hp"));
         Assert.Equal("1", Text("Count"));
         Assert.Single(Pieces);
