@@ -79,7 +79,7 @@ public static class Play
         }
     }
 
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (float t = 0; t < seconds; t += Time.deltaTime)
         {

@@ -123,7 +123,7 @@ namespace UnityEngine
 
         public bool activeSelf => active;
 
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         /// <summary>
         /// Components not yet awake get Awake once the object is active in the hierarchy.
@@ -172,7 +172,7 @@ namespace UnityEngine
         public Vector3 up = new Vector3(0, 1, 0);
         public Vector3 forward = new Vector3(0, 0, 1);
 
-        public Transform parent { get; private set; }
+        internal Transform parent { get; private set; }
 
         public Transform GetChild(int index) => children[index];
 
