@@ -74,20 +74,21 @@ public class AdTests : Session
     }
 
     [Fact]
-    public void WithAdsDisabledTheRewardComesAtOnce()
+    public void WithAdsDisabledNoAdIsShownAndTheRewardComesAtOnce()
     {
         var server = ConfigServer();
         try
         {
-            Start("diedie");
+            var said = Start("diedie");
             for (int i = 0; i < 10; i++)
             {
-                Run("press Spawn", "move 700 0", "release", "wait 1.5");
+                said += Run("press Spawn", "move 700 0", "release", "wait 1.5");
             }
 
-            var said = Run("tap Continue");
+            said += Run("tap Continue");
             Assert.Equal("10", Text("Hp"));
             Assert.DoesNotContain("rewarded video", said);
+            Assert.DoesNotContain("banner", said);
         }
         finally
         {

@@ -164,6 +164,11 @@ namespace MiniGame
 
         public void LoadBannerAd()
         {
+            if (_config.enable == false)
+            {
+                return;
+            }
+
             // The banner is requested at the full screen width and 100 pixels high, and the same
             // width is passed as the adaptive width.
             Dictionary<string, object> localExtraDic = new Dictionary<string, object>();
