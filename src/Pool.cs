@@ -21,8 +21,7 @@ public class Pool : MonoBehaviour
 
     public GameObject GetObject()
     {
-        // Returns the first inactive instance. A destroyed slot is re-created inactive and skipped
-        // until a later call.
+        // Returns the first inactive instance, or re-creates the first destroyed one.
         for (int i = 0; i < ObjectPool.Length; i++)
         {
             if (ObjectPool[i])
@@ -36,7 +35,8 @@ public class Pool : MonoBehaviour
             else
             {
                 ObjectPool[i] = Instantiate(ObjectToPool);
-                ObjectPool[i].SetActive(false);
+                ObjectPool[i].SetActive(true);
+                return ObjectPool[i];
             }
         }
 

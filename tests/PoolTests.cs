@@ -17,7 +17,6 @@ public class PoolTests : Session
 
         Object.Destroy(first);
         Host.Frame();
-        Assert.Null(pool.GetObject());
         var remade = pool.GetObject();
         Assert.True(remade && remade != first);
     }
