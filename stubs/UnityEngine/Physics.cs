@@ -30,6 +30,8 @@ namespace UnityEngine
         internal float speed;
 
         public bool IsSleeping() => resting;
+
+        public void WakeUp() => resting = false;
     }
 
     public struct Ray

@@ -25,8 +25,8 @@ namespace MiniGame.Xiaoxiao
 
         private void FixedUpdate()
         {
-            // There is no path back to non-kinematic, so the body no longer reacts to later
-            // collisions.
+            // GameCtrl turns it back to non-kinematic at each pick, so it falls again if its
+            // support was picked.
             if (rigidbody.IsSleeping())
             {
                 rigidbody.isKinematic = true;

@@ -235,6 +235,14 @@ namespace MiniGame.Xiaoxiao
                 _selected.Add(go.name);
             }
 
+            // Bodies that CheckRigidbody made kinematic are woken, so those that rested on the
+            // picked piece fall again.
+            foreach (var body in FindObjectsOfType<Rigidbody>())
+            {
+                body.isKinematic = false;
+                body.WakeUp();
+            }
+
             Destroy(go.gameObject);
 
             waitCheckTime = 0;
