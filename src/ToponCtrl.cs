@@ -86,6 +86,7 @@ public class ToponCtrl : MonoBehaviour
             Debug.LogError(e);
         }
 
+        webRequest.Dispose();
         _toponApi.Init(_useConfig);
         StartCoroutine(AlwaysLoadVideo());
     }

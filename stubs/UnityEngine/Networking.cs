@@ -7,7 +7,7 @@ using System.Net.Http;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result
         {
@@ -59,6 +59,8 @@ namespace UnityEngine.Networking
 
             return this;
         }
+
+        public void Dispose() => downloadHandler.text = null;
     }
 
     public class DownloadHandler
