@@ -12,8 +12,7 @@ namespace MiniGame.Diedie
             // Pieces that fall below minY are removed, taking one from the count and one from hp.
             if (transform.position.y < minY)
             {
-                GameController ins = GameController.Ins;
-                ins.Number--;
+                GameController.Ins.Number--;
                 GameController.Ins.SubHp();
                 Destroy(gameObject);
             }

@@ -90,9 +90,8 @@ namespace MiniGame.Diedie
         // Start is called before the first frame update
         void Start()
         {
-            ToponCtrl toponCtrl = ToponCtrl.Ins;
             // Uses += so this handler sits alongside others on the same controller.
-            toponCtrl.RewardCallback += RewardCallback;
+            ToponCtrl.Ins.RewardCallback += RewardCallback;
             OnGamePlay();
         }
 

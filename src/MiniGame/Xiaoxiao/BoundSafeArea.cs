@@ -23,8 +23,8 @@ namespace MiniGame.Xiaoxiao
             // Offsets are authored against the reference resolution. For example, 1080 pixels
             // across a 540 reference gives a ratio of 2, so a 10-unit offset becomes 20 screen
             // pixels.
-            float ratioX = (float) Screen.width / TargetCanvas.referenceResolution.x;
-            float ratioY = (float) Screen.height / TargetCanvas.referenceResolution.y;
+            float ratioX = Screen.width / TargetCanvas.referenceResolution.x;
+            float ratioY = Screen.height / TargetCanvas.referenceResolution.y;
 
             Debug.Log($"缩放系数:{ratioX},{ratioY}");
             offsetMin.x *= ratioX;

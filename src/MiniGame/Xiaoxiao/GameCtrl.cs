@@ -113,8 +113,7 @@ namespace MiniGame.Xiaoxiao
             // If max is zero the division gives infinity, and if it is negative the height clamps
             // to the base. The result always lies between 4.5 and 6.9.
             float step = v1 / max;
-            int x = num;
-            return Mathf.Clamp(originCameraHeight + step * (x - 120),
+            return Mathf.Clamp(originCameraHeight + step * (num - 120),
                 originCameraHeight,
                 6.9f);
         }
@@ -136,7 +135,7 @@ namespace MiniGame.Xiaoxiao
 
             // Each level adds one triple of a random prefab, so level n spawns n+1 triples that
             // may repeat a prefab.
-            for (int level = 0, total = currentLevel; level < total + 1; level++)
+            for (int level = 0; level <= currentLevel; level++)
             {
                 int idx = Random.Range(0, config.Prefabs.Length);
                 for (int i = 0; i < 3; i++)
