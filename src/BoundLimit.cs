@@ -37,12 +37,12 @@ public class BoundLimit : MonoBehaviour
         right.position = theCamera.ViewportToWorldPoint(new Vector3(offsetMax.x, 0.5f, z)) + height;
         bottom.position = theCamera.ViewportToWorldPoint(new Vector3(0.5f, offsetMin.y, z)) + height;
         top.position = theCamera.ViewportToWorldPoint(new Vector3(0.5f, offsetMax.y, z)) + height;
-        var center = theCamera.ViewportToWorldPoint(new Vector3(1, 1, z));
-        var center1 = theCamera.ViewportToWorldPoint(new Vector3(0, 0, z));
-        float floorWidth = center.x - center1.x;
+        var topRight = theCamera.ViewportToWorldPoint(new Vector3(1, 1, z));
+        var bottomLeft = theCamera.ViewportToWorldPoint(new Vector3(0, 0, z));
+        float floorWidth = topRight.x - bottomLeft.x;
         // Viewport vertical maps to world z under a top-down camera, so this is the visible depth
         // of the floor.
-        float floorLength = center.z - center1.z;
+        float floorLength = topRight.z - bottomLeft.z;
         top.localScale = bottom.localScale = new Vector3(floorWidth, boundHeight, boundWidth);
         left.localScale = right.localScale = new Vector3(boundWidth, boundHeight, floorLength);
         // d is placed above the world origin, not under the camera centre.

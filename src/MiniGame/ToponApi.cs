@@ -70,8 +70,8 @@ namespace MiniGame
                 return true;
             }
 
-            var hasAdRead = ATRewardedVideo.Instance.hasAdReady(_config.rewardVideoId);
-            if (hasAdRead)
+            var hasAdReady = ATRewardedVideo.Instance.hasAdReady(_config.rewardVideoId);
+            if (hasAdReady)
             {
                 // A cached ad counts as loaded even if the load callback was missed, so the state
                 // is corrected here.

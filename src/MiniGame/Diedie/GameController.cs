@@ -22,7 +22,7 @@ namespace MiniGame.Diedie
         [SerializeField]
         GameObject[] GameOveredHides;
 
-        private Transform curDragGameObject;
+        private Transform curDragTransform;
         private Vector3 oriMousePoint;
 
         public static GameController Ins { get; private set; }
@@ -116,33 +116,33 @@ namespace MiniGame.Diedie
 
         void HandleDrag()
         {
-            if (!curDragGameObject)
+            if (!curDragTransform)
             {
                 return;
             }
 
             // Releasing the button drops the piece under gravity and counts it as placed.
-            if (!Input.GetMouseButton(0) && curDragGameObject)
+            if (!Input.GetMouseButton(0) && curDragTransform)
             {
-                curDragGameObject.GetComponent<Rigidbody>().useGravity = true;
-                curDragGameObject = null;
+                curDragTransform.GetComponent<Rigidbody>().useGravity = true;
+                curDragTransform = null;
                 Number++;
             }
 
             if (Input.GetMouseButton(0))
             {
                 Vector3 drag = Input.mousePosition - oriMousePoint;
-                curDragGameObject.position = Camera.main.ScreenToWorldPoint(oriObjectPoint + drag);
+                curDragTransform.position = Camera.main.ScreenToWorldPoint(oriObjectPoint + drag);
             }
         }
 
         public void OnMouseDown()
         {
             GameObject ob = GameObject.Instantiate(prefab);
-            curDragGameObject = ob.GetComponent<Transform>();
-            curDragGameObject.GetComponent<Rigidbody>().useGravity = false;
+            curDragTransform = ob.GetComponent<Transform>();
+            curDragTransform.GetComponent<Rigidbody>().useGravity = false;
             oriMousePoint = Input.mousePosition;
-            oriObjectPoint = Camera.main.WorldToScreenPoint(curDragGameObject.position);
+            oriObjectPoint = Camera.main.WorldToScreenPoint(curDragTransform.position);
             // Keeping the mouse height fixes the drag depth and plane at the press point.
             oriObjectPoint.y = oriMousePoint.y;
             AudioManager.Ins.PlayPick();
@@ -152,27 +152,27 @@ namespace MiniGame.Diedie
         void OnGameOver()
         {
             scoreText.text = $"得分:{number}";
-            int bestSocre = 0;
+            int bestScore = 0;
 
             // Best score is stored under "score". The first game saves whatever it scored.
             if (!PlayerPrefs.HasKey("score"))
             {
                 PlayerPrefs.SetInt("score", number);
-                bestSocre = number;
+                bestScore = number;
                 PlayerPrefs.Save();
             }
             else
             {
-                bestSocre = PlayerPrefs.GetInt("score");
-                if (number > bestSocre)
+                bestScore = PlayerPrefs.GetInt("score");
+                if (number > bestScore)
                 {
-                    bestSocre = number;
+                    bestScore = number;
                     PlayerPrefs.SetInt("score", number);
                     PlayerPrefs.Save();
                 }
             }
 
-            upScoreText.text = $"{bestSocre}";
+            upScoreText.text = $"{bestScore}";
 
 
             AudioManager.Ins.StopBgm();
@@ -229,9 +229,9 @@ namespace MiniGame.Diedie
 
         void StartGame()
         {
-            foreach (var togg in exitAnim)
+            foreach (var tween in exitAnim)
             {
-                togg.OpenCloseObjectAnimation();
+                tween.OpenCloseObjectAnimation();
             }
 
             if (GameOveredHides != null)

@@ -68,7 +68,7 @@ namespace MiniGame.Xiaoxiao
         public static GameCtrl Ins { get { return _ins; } }
 
         /// <summary>
-        /// 下一关按钮为0  重玩按钮为1
+        /// 首次开始为0  下一关按钮为1  重玩按钮为2
         /// </summary>
         private int op = 0;
 
@@ -96,7 +96,7 @@ namespace MiniGame.Xiaoxiao
         const float originCameraHeight = 4.5f;
         float targetCameraHeight = originCameraHeight;
         float interpolateSpeed = 2;
-        private const float v1 = 2.4f;
+        private const float cameraHeightRange = 2.4f;
         private Camera main;
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace MiniGame.Xiaoxiao
 
             // If max is zero the division gives infinity, and if it is negative the height clamps
             // to the base. The result always lies between 4.5 and 6.9.
-            float step = v1 / max;
+            float step = cameraHeightRange / max;
             return Mathf.Clamp(originCameraHeight + step * (num - 120),
                 originCameraHeight,
                 6.9f);
@@ -166,13 +166,13 @@ namespace MiniGame.Xiaoxiao
             }
 
             // 每帧插值  
-            var transform = main.transform;
-            var pos = transform.position;
+            var cameraTransform = main.transform;
+            var pos = cameraTransform.position;
             Vector3 targetPos = pos;
             targetPos.y = targetCameraHeight;
 
             // Lerping by speed*deltaTime eases the camera toward its target height.
-            transform.position = Vector3.Lerp(pos, targetPos, interpolateSpeed * Time.deltaTime);
+            cameraTransform.position = Vector3.Lerp(pos, targetPos, interpolateSpeed * Time.deltaTime);
 
             waitCheckTime += Time.deltaTime;
             // A check runs only after waitCheckTimeMax seconds with no new pick, since picking
